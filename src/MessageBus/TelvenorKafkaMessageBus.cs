@@ -28,8 +28,8 @@ namespace GalbeLor.ProcessGateway.Kafka.MessageBus
         }
 
         /// <summary>
-        /// Leaves Configuration null, so CreateConsumerConfig without an argument would fail on
-        /// this instance.
+        /// Leaves Configuration null, so CreateConsumerConfig without an argument takes these
+        /// brokers and leaves GroupId for the caller to set.
         /// </summary>
         public TelvenorKafkaMessageBus(string brokers, string saslUsername, string saslPassword)
         {
@@ -69,8 +69,8 @@ namespace GalbeLor.ProcessGateway.Kafka.MessageBus
             // defaults.
             defaultConfig ??= defaultConfig = new ConsumerConfig()
             {
-                BootstrapServers = Configuration["KafkaConfiguration:Brokers"],
-                GroupId = Configuration["KafkaConfiguration:GroupId"],
+                BootstrapServers = Configuration?["KafkaConfiguration:Brokers"] ?? kafkaConfig.BootstrapServers,
+                GroupId = Configuration?["KafkaConfiguration:GroupId"],
                 EnableAutoCommit = true,
                 StatisticsIntervalMs = 5000,
                 SessionTimeoutMs = 6000,

@@ -49,7 +49,8 @@ namespace GalbeLor.ProcessGateway.Kafka.Tests
             await noBroker.ProduceAsync("direct", new KafkaRequest { Event = "Passed" },
                 new ProducerConfig { BootstrapServers = broker.BootstrapServers }).WaitAsync(TimeSpan.FromSeconds(30));
 
-            var config = new ConsumerConfig { BootstrapServers = broker.BootstrapServers, GroupId = "tests", AutoOffsetReset = AutoOffsetReset.Earliest };
+            var config = direct.CreateConsumerConfig();
+            config.GroupId = "tests";
             var values = ReadBack(config, "direct", 2);
             Assert.Equal(new[] { "Direct", "Passed" }, values.Select(v => (string)JObject.Parse(v)["Event"]).OrderBy(e => e));
         }
