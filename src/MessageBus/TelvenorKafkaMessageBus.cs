@@ -60,7 +60,7 @@ namespace GalbeLor.ProcessGateway.Kafka.MessageBus
 
             // The delivery result is awaited so broker errors surface as exceptions, but its
             // contents are not used.
-            var dr = await producer.ProduceAsync(topic, message);
+            await producer.ProduceAsync(topic, message);
         }
 
         public ConsumerConfig CreateConsumerConfig(ConsumerConfig defaultConfig = null)
