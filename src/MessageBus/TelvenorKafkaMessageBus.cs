@@ -67,7 +67,7 @@ namespace GalbeLor.ProcessGateway.Kafka.MessageBus
         {
             // A caller-supplied config is returned unchanged; only a null argument gets these
             // defaults.
-            defaultConfig ??= defaultConfig = new ConsumerConfig()
+            defaultConfig ??= new ConsumerConfig()
             {
                 BootstrapServers = Configuration?["KafkaConfiguration:Brokers"] ?? kafkaConfig.BootstrapServers,
                 GroupId = Configuration?["KafkaConfiguration:GroupId"],
